@@ -27,6 +27,11 @@ namespace ShoperSklep
         private System.Windows.Forms.RichTextBox richTextBox1;
 
         /// <summary>
+        /// Usuwa wszystkie zdjęcia towarów ze sklepu
+        /// </summary>
+        private System.Windows.Forms.Button button1;
+
+        /// <summary>
         /// Synchronizuj tylko stany <c>true</c> synchronizow tylko stany.
         /// </summary>
         private System.Windows.Forms.CheckBox ShoperSklep_SynchronizujTylkoStany;
@@ -253,6 +258,7 @@ namespace ShoperSklep
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.Shoper_SymbolSklepu = new Solex.CustomTextBox();
             this.Shoper_UsuwajZdjecia = new System.Windows.Forms.CheckBox();
+            this.button1 = new System.Windows.Forms.Button();
             this.groupBox1.SuspendLayout();
             this.Shoper_OpcjeWysylki.SuspendLayout();
             this.groupBox3.SuspendLayout();
@@ -478,6 +484,16 @@ namespace ShoperSklep
     "i skasowane.";
             this.Shoper_UsuwajZdjecia.UseVisualStyleBackColor = true;
             // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(3, 358);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(250, 23);
+            this.button1.TabIndex = 10;
+            this.button1.Text = "Usuń wszystkie zdjęcia ze sklepu";
+            this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // 
             // TabKonfiguracja1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -488,6 +504,7 @@ namespace ShoperSklep
             this.Controls.Add(this.Shoper_OpcjeWysylki);
             this.Controls.Add(this.groupBox1);
             this.Controls.Add(this.richTextBox1);
+            this.Controls.Add(this.button1);
             this.Name = "TabKonfiguracja1";
             this.Size = new System.Drawing.Size(798, 374);
             this.groupBox1.ResumeLayout(false);

@@ -41,6 +41,13 @@ namespace ShoperSklep.Orders
         public Towar[] products { get; set; }
         public Billingaddress billingAddress { get; set; }
 
+        /// <summary>
+        /// Wypełnia zamówienie (z produktami i adresami) ze słownika odpowiedzi sklepu
+        /// </summary>
+        public Zamówienia(Dictionary<string, object> słownik)
+        {
+            JsonConvert.PopulateObject(JsonConvert.SerializeObject(słownik), this);
+        }
 
     }
 
@@ -69,7 +76,8 @@ namespace ShoperSklep.Orders
         public int order_product_id { get; set; }
         public int order_id { get; set; }
         public int type { get; set; }
-        public int set_type { get; set; }
+        [JsonProperty("set_type")]
+        public int set_type_ { get; set; }
         public int product_id { get; set; }
         public int category_id { get; set; }
         public int related_id { get; set; }
