@@ -345,7 +345,7 @@ namespace ShoperSklep
                             Cdata(z.email),
 
                             produkty,
-                            "",
+                            koszt_wysylki_netto,
                             z.shipping_cost,
                             Cdata(wysylka),
                             Tekst(platnosc),
@@ -720,7 +720,7 @@ namespace ShoperSklep
             {
                 List<string> czysteZdjecia = new List<string>(towarXML.Zdjęcia.Count);
 
-                foreach (string zdjecie in towarXML.Zdjęcia)
+                foreach (string zdjecie in towarXML.Zdjęcia.Concat(towarXML.HttpZdjęcia.Keys))
                     czysteZdjecia.Add(zdjecie.ToLower().Replace("_", " "));
 
                 var zdjecianausunięcie = zdjeciaSklep.Where(p => !czysteZdjecia.Contains(p.Key)).ToList();

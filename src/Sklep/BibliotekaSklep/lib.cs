@@ -26,7 +26,7 @@ namespace ShoperSklep
         {
             JavaScriptSerializer json = new JavaScriptSerializer();
             json.MaxJsonLength = json.MaxJsonLength * 10;
-            return json.Deserialize<object>(input);
+            return json.DeserializeObject(input);
         }
         public static string ToJson(object input)
         {

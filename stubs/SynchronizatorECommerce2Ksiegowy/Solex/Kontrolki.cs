@@ -28,11 +28,14 @@ namespace Solex
         private readonly System.Windows.Forms.ToolTip podpowiedz = new System.Windows.Forms.ToolTip();
         private string tekstPodpowiedzi = "";
 
+        /// <summary>
+        /// Pole o szerokości CustomWidth przy prawej krawędzi, etykieta zajmuje resztę
+        /// </summary>
         public CustomTextBox()
         {
-            etykieta.AutoSize = true;
-            etykieta.Location = new Point(0, 3);
-            pole.Location = new Point(90, 0);
+            etykieta.Dock = DockStyle.Fill;
+            etykieta.TextAlign = ContentAlignment.MiddleLeft;
+            pole.Dock = DockStyle.Right;
             Controls.Add(etykieta);
             Controls.Add(pole);
         }
@@ -40,11 +43,7 @@ namespace Solex
         public string Label
         {
             get { return etykieta.Text; }
-            set
-            {
-                etykieta.Text = value;
-                pole.Left = Math.Max(90, etykieta.PreferredWidth + 5);
-            }
+            set { etykieta.Text = value; }
         }
 
         /// <summary>
@@ -141,12 +140,15 @@ namespace Solex
         private string tekstPodpowiedzi = "";
         private string oczekujacyWpis = "";
 
+        /// <summary>
+        /// Lista o szerokości CustomWidth przy prawej krawędzi, etykieta zajmuje resztę
+        /// </summary>
         public CustomComboBox()
         {
-            etykieta.AutoSize = true;
-            etykieta.Location = new Point(0, 3);
+            etykieta.Dock = DockStyle.Fill;
+            etykieta.TextAlign = ContentAlignment.MiddleLeft;
             lista.DropDownStyle = ComboBoxStyle.DropDownList;
-            lista.Location = new Point(90, 0);
+            lista.Dock = DockStyle.Right;
             Controls.Add(etykieta);
             Controls.Add(lista);
         }
@@ -154,11 +156,7 @@ namespace Solex
         public string Label
         {
             get { return etykieta.Text; }
-            set
-            {
-                etykieta.Text = value;
-                lista.Left = Math.Max(90, etykieta.PreferredWidth + 5);
-            }
+            set { etykieta.Text = value; }
         }
 
         public bool BlockVisibility { get; set; }
