@@ -263,7 +263,7 @@ namespace ShoperSklep
                 }
 
 
-                string koszt_wysylki_netto = (z.shipping_cost - (z.shipping_cost * (z.shipping_vat_value / 100))).ToString();
+                string koszt_wysylki_netto = (z.shipping_cost - (z.shipping_cost * (z.shipping_vat_value / 100m))).ToString();
 
                 string platnosc = platnosci.FirstOrDefault(a => a.payment_id == z.payment_id).name;
 

@@ -105,6 +105,7 @@ namespace ShoperSklep.Tests
             Assert.Equal("ul. Polna 5", zamowienie.Element("adres_dostawy").Element("ulica").Value.Trim());
             Assert.Equal(new[] { "TAL-01", "HER-01" }, zamowienie.Element("produkty").Elements("produkt").Select(p => p.Element("indeks").Value));
             Assert.Equal("Paczkomat", zamowienie.Element("wysylka").Element("nazwa").Value);
+            Assert.Equal("8.855", zamowienie.Element("wysylka").Element("netto").Value);
             Assert.Equal("cod", zamowienie.Element("platnosc_nazwa").Value);
             Assert.Equal("Odbiór po 16:00", zamowienia.Last().Element("uwagi").Value);
         }
