@@ -10,14 +10,9 @@ namespace SynchronizatorECommerce2Ksiegowy
     public static class Log
     {
         /// <summary>
-        /// Maksimum paska postępu
+        /// Maksimum i bieżący krok paska postępu
         /// </summary>
-        public static int Maksimum { get; private set; }
-
-        /// <summary>
-        /// Bieżący krok paska postępu
-        /// </summary>
-        public static int Krok { get; private set; }
+        private static int maksimum, krok;
 
         public static void Tip(string tresc)
         {
@@ -41,17 +36,17 @@ namespace SynchronizatorECommerce2Ksiegowy
 
         public static void StatusMax(int maksimum)
         {
-            Maksimum = maksimum;
+            Log.maksimum = maksimum;
         }
 
         public static void StatusPerformStep(int krok)
         {
-            Krok = krok;
+            Log.krok = krok;
         }
 
         public static void StatusReset()
         {
-            Krok = 0;
+            krok = 0;
         }
     }
 }
