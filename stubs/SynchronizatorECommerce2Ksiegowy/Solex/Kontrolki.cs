@@ -19,25 +19,22 @@ namespace Solex
     }
 
     /// <summary>
-    /// Etykieta z polem tekstowym
+    /// Etykieta z kontrolką o szerokości CustomWidth przy prawej krawędzi; etykieta zajmuje resztę
     /// </summary>
-    public class CustomTextBox : UserControl
+    public abstract class KontrolkaZEtykieta<T> : UserControl where T : Control, new()
     {
         private readonly System.Windows.Forms.Label etykieta = new System.Windows.Forms.Label();
-        private readonly System.Windows.Forms.TextBox pole = new System.Windows.Forms.TextBox();
         private readonly System.Windows.Forms.ToolTip podpowiedz = new System.Windows.Forms.ToolTip();
         private string tekstPodpowiedzi = "";
+        protected readonly T Pole = new T();
 
-        /// <summary>
-        /// Pole o szerokości CustomWidth przy prawej krawędzi, etykieta zajmuje resztę
-        /// </summary>
-        public CustomTextBox()
+        protected KontrolkaZEtykieta()
         {
             etykieta.Dock = DockStyle.Fill;
             etykieta.TextAlign = ContentAlignment.MiddleLeft;
-            pole.Dock = DockStyle.Right;
+            Pole.Dock = DockStyle.Right;
             Controls.Add(etykieta);
-            Controls.Add(pole);
+            Controls.Add(Pole);
         }
 
         public string Label
@@ -46,42 +43,15 @@ namespace Solex
             set { etykieta.Text = value; }
         }
 
-        /// <summary>
-        /// Tekst pola
-        /// </summary>
-        public string TextBox
-        {
-            get { return pole.Text; }
-            set { pole.Text = value; }
-        }
-
         public int CustomWidth
         {
-            get { return pole.Width; }
-            set { pole.Width = value; }
+            get { return Pole.Width; }
+            set { Pole.Width = value; }
         }
 
         public string DefaultValue { get; set; }
         public DifficultyLevels.Difficulty DifficultyLevel { get; set; }
-        public bool IsDecimal { get; set; }
-        public bool IsPath { get; set; }
         public bool IsRequired { get; set; }
-        public bool ZalezneOdInnejKontrolki { get; set; }
-
-        public char PasswordChar
-        {
-            get { return pole.PasswordChar; }
-            set { pole.PasswordChar = value; }
-        }
-
-        /// <summary>
-        /// Najdłuższy tekst pola
-        /// </summary>
-        public int TextLength
-        {
-            get { return pole.MaxLength; }
-            set { pole.MaxLength = value; }
-        }
 
         public string ToolTip
         {
@@ -89,8 +59,42 @@ namespace Solex
             set
             {
                 tekstPodpowiedzi = value;
-                podpowiedz.SetToolTip(pole, value);
+                podpowiedz.SetToolTip(Pole, value);
             }
+        }
+    }
+
+    /// <summary>
+    /// Etykieta z polem tekstowym
+    /// </summary>
+    public class CustomTextBox : KontrolkaZEtykieta<System.Windows.Forms.TextBox>
+    {
+        /// <summary>
+        /// Tekst pola
+        /// </summary>
+        public string TextBox
+        {
+            get { return Pole.Text; }
+            set { Pole.Text = value; }
+        }
+
+        public bool IsDecimal { get; set; }
+        public bool IsPath { get; set; }
+        public bool ZalezneOdInnejKontrolki { get; set; }
+
+        public char PasswordChar
+        {
+            get { return Pole.PasswordChar; }
+            set { Pole.PasswordChar = value; }
+        }
+
+        /// <summary>
+        /// Najdłuższy tekst pola
+        /// </summary>
+        public int TextLength
+        {
+            get { return Pole.MaxLength; }
+            set { Pole.MaxLength = value; }
         }
 
         /// <summary>
@@ -98,7 +102,7 @@ namespace Solex
         /// </summary>
         public void Error()
         {
-            pole.BackColor = Color.MistyRose;
+            Pole.BackColor = Color.MistyRose;
         }
 
         /// <summary>
@@ -106,7 +110,7 @@ namespace Solex
         /// </summary>
         public void OK()
         {
-            pole.BackColor = SystemColors.Window;
+            Pole.BackColor = SystemColors.Window;
         }
 
         /// <summary>
@@ -132,49 +136,21 @@ namespace Solex
     /// <summary>
     /// Etykieta z listą rozwijaną
     /// </summary>
-    public class CustomComboBox : UserControl
+    public class CustomComboBox : KontrolkaZEtykieta<ComboBox>
     {
-        private readonly System.Windows.Forms.Label etykieta = new System.Windows.Forms.Label();
-        private readonly ComboBox lista = new ComboBox();
-        private readonly System.Windows.Forms.ToolTip podpowiedz = new System.Windows.Forms.ToolTip();
-        private string tekstPodpowiedzi = "";
         private string oczekujacyWpis = "";
 
-        /// <summary>
-        /// Lista o szerokości CustomWidth przy prawej krawędzi, etykieta zajmuje resztę
-        /// </summary>
         public CustomComboBox()
         {
-            etykieta.Dock = DockStyle.Fill;
-            etykieta.TextAlign = ContentAlignment.MiddleLeft;
-            lista.DropDownStyle = ComboBoxStyle.DropDownList;
-            lista.Dock = DockStyle.Right;
-            Controls.Add(etykieta);
-            Controls.Add(lista);
-        }
-
-        public string Label
-        {
-            get { return etykieta.Text; }
-            set { etykieta.Text = value; }
+            Pole.DropDownStyle = ComboBoxStyle.DropDownList;
         }
 
         public bool BlockVisibility { get; set; }
 
-        public int CustomWidth
-        {
-            get { return lista.Width; }
-            set { lista.Width = value; }
-        }
-
-        public string DefaultValue { get; set; }
-        public DifficultyLevels.Difficulty DifficultyLevel { get; set; }
-        public bool IsRequired { get; set; }
-
         public int SelectedIndex
         {
-            get { return lista.SelectedIndex; }
-            set { lista.SelectedIndex = value; }
+            get { return Pole.SelectedIndex; }
+            set { Pole.SelectedIndex = value; }
         }
 
         /// <summary>
@@ -182,23 +158,13 @@ namespace Solex
         /// </summary>
         public string SelectedItem
         {
-            get { return lista.SelectedItem == null ? oczekujacyWpis : lista.SelectedItem.ToString(); }
+            get { return Pole.SelectedItem == null ? oczekujacyWpis : Pole.SelectedItem.ToString(); }
             set
             {
                 oczekujacyWpis = value;
-                foreach (object wpis in lista.Items)
+                foreach (object wpis in Pole.Items)
                     if (wpis.ToString() == value)
-                        lista.SelectedItem = wpis;
-            }
-        }
-
-        public string ToolTip
-        {
-            get { return tekstPodpowiedzi; }
-            set
-            {
-                tekstPodpowiedzi = value;
-                podpowiedz.SetToolTip(lista, value);
+                        Pole.SelectedItem = wpis;
             }
         }
 
@@ -207,9 +173,9 @@ namespace Solex
         /// </summary>
         public void AddItem(SynchronizatorECommerce2Ksiegowy.WpisUstawienia wpis)
         {
-            lista.Items.Add(wpis);
-            if (lista.SelectedItem == null && wpis.ToString() == oczekujacyWpis)
-                lista.SelectedItem = wpis;
+            Pole.Items.Add(wpis);
+            if (Pole.SelectedItem == null && wpis.ToString() == oczekujacyWpis)
+                Pole.SelectedItem = wpis;
         }
     }
 }
