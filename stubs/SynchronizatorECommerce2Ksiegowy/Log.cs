@@ -21,7 +21,7 @@ namespace SynchronizatorECommerce2Ksiegowy
 
         public static void Tip(string tresc, bool szczegolowy)
         {
-            Console.WriteLine(tresc);
+            Tip(tresc);
         }
 
         public static void Error(string tresc)
@@ -31,7 +31,7 @@ namespace SynchronizatorECommerce2Ksiegowy
 
         public static void Error(string tresc, Exception wyjatek)
         {
-            Console.WriteLine("BŁĄD: " + tresc + " (" + wyjatek.GetType().Name + ")");
+            Error(tresc + " (" + wyjatek.GetType().Name + ")");
         }
 
         public static void StatusMax(int maksimum)
