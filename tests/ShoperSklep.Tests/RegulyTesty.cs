@@ -116,6 +116,18 @@ namespace ShoperSklep.Tests
         }
 
         [Fact]
+        public void LaczenieOpisowBezKrotkiegoOpisuDajeSamOpis()
+        {
+            Konfiguracja.ŁączOpisyNaSklepie = true;
+            DuzaPaczka(Towar(1, "TAL-01", "Dom", inne: "<Opis>Talerz</Opis>"));
+            Assert.Equal("Talerz", TowarSklepu("TAL-01").translations["pl_PL"].description);
+
+            DuzaPaczka(Towar(1, "TAL-01", "Dom", inne: "<Opis>Talerz</Opis>"));
+            Assert.Contains("Towar o symbolu TAL-01 jest na sklepie, zostanie zaktualizowany", Dziennik);
+            Assert.DoesNotContain("BŁĄD", Dziennik);
+        }
+
+        [Fact]
         public void KategorieDodawaneSaTylkoNaBrakujacychPoziomach()
         {
             int dom = ShoperLib.addCategory(Sesja, "Dom", "", 1, "", "", "", 0, 0);

@@ -273,7 +273,7 @@ namespace ShoperSklep
 
             polski.Add("name", towarparam.NazwaTowaru.Replace("\"", "").Replace("\\", "").Replace("/", ""));
             polski.Add("short_description", (towarparam.DodatkoweOpisy.Count > 0 ? towarparam.DodatkoweOpisy.First().Value.Replace("\"", "").Replace("\\", "").Replace("/", "") : ""));
-            polski.Add("description", (Konfiguracja.ŁączOpisyNaSklepie ? (towarparam.DodatkoweOpisy.First().Value).Replace("\"", "''") + "<br/><br/>" : "") + towarparam.Opis.Replace("&nbsp;", " "));
+            polski.Add("description", (Konfiguracja.ŁączOpisyNaSklepie && towarparam.DodatkoweOpisy.Count > 0 ? (towarparam.DodatkoweOpisy.First().Value).Replace("\"", "''") + "<br/><br/>" : "") + towarparam.Opis.Replace("&nbsp;", " "));
             polski.Add("active", 1);
             polski.Add("seo_title", towarparam.NazwaTowaru.Replace("\"", "").Replace("\\", "").Replace("/", ""));
             polski.Add("seo_description", "");
@@ -342,7 +342,7 @@ namespace ShoperSklep
 
             polski.Add("name", towarparam.NazwaTowaru.Replace("\"", "").Replace("\\", "").Replace("/", ""));
             polski.Add("short_description", (towarparam.DodatkoweOpisy.Count > 0 ? towarparam.DodatkoweOpisy.First().Value.Replace("\"", "").Replace("\\", "").Replace("/", "") : ""));
-            polski.Add("description", (Konfiguracja.ŁączOpisyNaSklepie ? (towarparam.DodatkoweOpisy.First().Value) + "<br/><br/>" : "") + towarparam.Opis.Replace("&nbsp;", " "));
+            polski.Add("description", (Konfiguracja.ŁączOpisyNaSklepie && towarparam.DodatkoweOpisy.Count > 0 ? (towarparam.DodatkoweOpisy.First().Value) + "<br/><br/>" : "") + towarparam.Opis.Replace("&nbsp;", " "));
 
             polski.Add("seo_title", towarparam.NazwaTowaru.Replace("\"", "").Replace("\\", "").Replace("/", ""));
             polski.Add("seo_description", "");
