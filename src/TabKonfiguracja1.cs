@@ -83,15 +83,22 @@ namespace ShoperSklep
             InitializeComponent();
            
             var shop = new Sklep();
-            if (!string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.LoginFTP) && !string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.HasloFTP) && !string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.AdresSklepu)&&!string.IsNullOrEmpty(shop.KluczSesji))
+            try
             {
-                var dic=ShoperLib.getDeliveryList(shop.KluczSesji);
-                ShoperSklep_DomyslnyCzasDostawy.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia("brak","0"));
-                foreach (var a in dic)
-                    ShoperSklep_DomyslnyCzasDostawy.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia(a.Key,a.Value));
-                var units=ShoperLib.getUnits(shop.KluczSesji);
-                foreach (var a in units)
-                    ShoperSklep_DomyslnaJednostkaMiary.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia(a.Key,a.Value));
+                if (!string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.LoginFTP) && !string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.HasloFTP) && !string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.AdresSklepu)&&!string.IsNullOrEmpty(shop.KluczSesji))
+                {
+                    var dic=ShoperLib.getDeliveryList(shop.KluczSesji);
+                    ShoperSklep_DomyslnyCzasDostawy.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia("brak","0"));
+                    foreach (var a in dic)
+                        ShoperSklep_DomyslnyCzasDostawy.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia(a.Key,a.Value));
+                    var units=ShoperLib.getUnits(shop.KluczSesji);
+                    foreach (var a in units)
+                        ShoperSklep_DomyslnaJednostkaMiary.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia(a.Key,a.Value));
+                }
+            }
+            catch (Exception ex)
+            {
+                SynchronizatorECommerce2Ksiegowy.Log.Error(ex.Message, ex);
             }
         }
         #endregion
@@ -220,8 +227,17 @@ namespace ShoperSklep
 
         private void button1_Click(object sender, EventArgs e)
         {
-            var sesja = ShoperLib.login(this.ShoperSklep_FTPLogin.TextBox, this.ShoperSklep_FTPHaslo.TextBox);
-            ShoperLib.deleteAllPhotos(sesja);
+            try
+            {
+                var sesja = ShoperLib.login(this.ShoperSklep_FTPLogin.TextBox, this.ShoperSklep_FTPHaslo.TextBox);
+                if (string.IsNullOrEmpty(sesja))
+                    throw new Exception("Nie udało się połączyć ze sklepem");
+                ShoperLib.deleteAllPhotos(sesja);
+            }
+            catch (Exception ex)
+            {
+                SynchronizatorECommerce2Ksiegowy.Log.Error(ex.Message, ex);
+            }
         }
 
         /// <summary> 

@@ -236,17 +236,19 @@ namespace ShoperSklep
             foreach (Zamówienia z in zamowienia)
             {
                 string produkty = "";
+                decimal sumaNetto = 0;
                 foreach (ShoperSklep.Orders.Towar t in z.products)
                 {
                     decimal netto = decimal.Round(t.price -
                         (t.price * (t.discount_perc / 100)), 2);
 
-                    decimal brutto = decimal.Round(netto -
-                        (netto * (t.tax_value / 100)), 2);
+                    decimal brutto = decimal.Round(netto /
+                        (1 + t.tax_value / 100), 2);
 
 
 
                     string bruttoJedn = brutto.ToString();
+                    sumaNetto += brutto * t.quantity;
 
                     produkty += string.Format(@"
 <produkt>
@@ -263,11 +265,12 @@ namespace ShoperSklep
                 }
 
 
-                string koszt_wysylki_netto = (z.shipping_cost - (z.shipping_cost * (z.shipping_vat_value / 100m))).ToString();
+                decimal wysylkaNetto = decimal.Round(z.shipping_cost / (1 + z.shipping_vat_value / 100m), 2);
+                string koszt_wysylki_netto = wysylkaNetto.ToString();
 
-                string platnosc = platnosci.FirstOrDefault(a => a.payment_id == z.payment_id).name;
+                string platnosc = platnosci.FirstOrDefault(a => a.payment_id == z.payment_id)?.name;
 
-                string wysylka = dostawy.FirstOrDefault(a => a.shipping_id == z.shipping_id).name;
+                string wysylka = dostawy.FirstOrDefault(a => a.shipping_id == z.shipping_id)?.name;
 
                 string adrespodwysylki = "";
                 if (z.deliveryAddress != null)
@@ -325,7 +328,7 @@ namespace ShoperSklep
 				<platnosc_nazwa>{15}</platnosc_nazwa>
 				<uwagi><![CDATA[{16}]]></uwagi>
                 <typ_dokumentu><![CDATA[]]></typ_dokumentu>
-    </zamowienie>", z.order_id, z.sum, z.sum,
+    </zamowienie>", z.order_id, z.sum, sumaNetto + wysylkaNetto,
                             Cdata(z.billingAddress.company),
 
                             Tekst(z.billingAddress.tax_id),
@@ -433,7 +436,7 @@ namespace ShoperSklep
                         var towarSklepowySymbol = towarySklepowe.FirstOrDefault(a => a.product_id == idsklepowe).code;
 
                         var towarKsiegowy = towaryKsiegowe.FirstOrDefault(a => a.Symbol == towarSklepowySymbol);
-                        if (towarKsiegowy != null)
+                        if (towarKsiegowy != null && towarKsiegowy.ID != null)
                         { 
                             if (SynchronizatorECommerce2Ksiegowy.TabelaIdentyfikatorowHelpers.DodajIdentyfikator(new SynchronizatorECommerce2Ksiegowy.TabelaIdentyfikatorow(towarKsiegowy.Provider, Program.ProviderSklepowy.NazwaSklepu(), towarKsiegowy.ID.Value, idsklepowe)) == 1)
                                 Log.Tip(string.Format("Zmatchowano towar {0} po symbolu", towarKsiegowy.Symbol));
@@ -532,7 +535,8 @@ namespace ShoperSklep
 
                             if (result > 0) //Towar został dodany, dodajemy kategorie
                             {
-                                SynchronizatorECommerce2Ksiegowy.TabelaIdentyfikatorowHelpers.DodajIdentyfikator(towar.ID.Value, result, towar.Provider);
+                                if (towar.ID != null)
+                                    SynchronizatorECommerce2Ksiegowy.TabelaIdentyfikatorowHelpers.DodajIdentyfikator(towar.ID.Value, result, towar.Provider);
                                 List<int> kategorie = new List<int>(1000);
 
                                 foreach (string nazwa in towar.NazwaGrupy.Split(';'))
@@ -559,8 +563,13 @@ namespace ShoperSklep
 
                                 int producerid;
 
-                                if (!producenci.ContainsKey(producerName))
+                                if (tymczasowaListaProducentow.ContainsKey(producerName))
+                                    producerid = tymczasowaListaProducentow[producerName];
+                                else if (!producenci.ContainsKey(producerName))
+                                {
                                     producerid = ShoperLib.addProducer(KluczSesji, towar.ProducentNazwa);
+                                    tymczasowaListaProducentow.Add(producerName, producerid);
+                                }
                                 else producerid = producenci[producerName];
 
                                 if (producerid == 0)

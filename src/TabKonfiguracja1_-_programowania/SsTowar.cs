@@ -76,7 +76,7 @@ namespace ShoperSklep
             Dictionary<String, Object> o= new Dictionary<string, object>(100000) 
             {
                 {"producer_id",towarparam.ProducentID},
-                {"tax_id",towarparam.ProducentID}
+                {"tax_id",tax_id}
             };
             return o;
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SynchronizatorECommerce2Ksiegowy;
@@ -68,6 +69,19 @@ namespace ShoperSklep.Tests
             Assert.Single(ShoperLib.getProductsIds(Sesja));
             Assert.Equal("Towar KUB-01", TowarSklepu("KUB-01").translations["pl_PL"].name);
             Assert.Contains("Zmatchowano towar KUB-01 po symbolu", Dziennik);
+        }
+
+        [Fact]
+        public void TowarBezIDJestDodawanyIMatchowanyBezPrzerywaniaImportu()
+        {
+            string bezID = "<towar><Provider>Ksiegowy</Provider><Symbol>BEZ-ID</Symbol><NazwaTowaru>Bez ID</NazwaTowaru><NazwaGrupy>Dom</NazwaGrupy>"
+                + "<ProducentNazwa>Ceramika</ProducentNazwa><StawkaVAT>23</StawkaVAT><CenaBrutto>3</CenaBrutto></towar>";
+            DuzaPaczka(bezID, Towar(2, "KUB-01", "Dom"));
+            Assert.Equal(new[] { "BEZ-ID", "KUB-01" }, ShoperLib.getProducts(Sesja).Select(t => t.code));
+
+            Konfiguracja.MatchowaniePoSymbolu = true;
+            DuzaPaczka(bezID.Replace("<CenaBrutto>3", "<CenaBrutto>4"), Towar(2, "KUB-01", "Dom"));
+            Assert.Equal(4, TowarSklepu("BEZ-ID").stock.price);
         }
 
         [Fact]
@@ -142,6 +156,12 @@ namespace ShoperSklep.Tests
             Assert.Equal(lista["Dom / Kuchnia / Noże"], ShoperHelper.ZnajdźKategorie(drzewo, lista, "Dom/Kuchnia/Noże", out nazwa));
             Assert.Equal("Noże", nazwa);
             Assert.Equal(dom, ShoperHelper.ZnajdźKategorie(drzewo, lista, "Dom/Ogród", out nazwa));
+            Assert.Equal(lista["Dom / Kuchnia / Noże"], ShoperHelper.ZnajdźKategorie(drzewo, lista, "Dom/Kuchnia/Noże/Małe", out nazwa));
+            Assert.Equal(lista["Dom / Kuchnia / Noże"], ShoperHelper.ZnajdźKategorie(DrzewoKategorii(), new Dictionary<string, int>(), "Dom/Kuchnia/Noże", out nazwa));
+
+            ShoperHelper.DodajBrakujaceKategorieAtrybutów(lista, drzewo, towary, Sesja);
+            var grupa = ShoperLib.getAttributes(Sesja).Single();
+            Assert.Equal(new[] { 1, 1 }, new[] { grupa.lang_id, grupa.active });
             Assert.Equal(0, ShoperHelper.ZnajdźKategorie(drzewo, lista, "", out nazwa));
         }
     }

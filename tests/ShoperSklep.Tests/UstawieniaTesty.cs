@@ -72,6 +72,20 @@ namespace ShoperSklep.Tests
             Testuj(Konfiguracja.AdresSklepu, "tajne-haslo", true);
             Kontrolka<Button>("button1").PerformClick();
             Assert.Empty(ZdjeciaSklepu("KUB-01"));
+
+            Kontrolka<Solex.CustomTextBox>("ShoperSklep_FTPHaslo").TextBox = "zle-haslo";
+            Kontrolka<Button>("button1").PerformClick();
+            Assert.Contains("BŁĄD: Nie udało się połączyć ze sklepem", Dziennik);
+        }
+
+        [Fact]
+        public void NiedostepnySklepToBladANiePustaOdpowiedz()
+        {
+            Konfiguracja.AdresSklepu = "http://127.0.0.1:1/";
+            var niedostepna = Sklep.PobierzListeUstawien().Single();
+            ((Button)niedostepna.Controls.Find("button1", true).Single()).PerformClick();
+            Assert.Contains("BŁĄD: Wystąpił błąd z łącznością ze sklepem", Dziennik);
+            Assert.StartsWith("Wystąpił błąd z łącznością ze sklepem", Assert.ThrowsAny<System.Exception>(() => Sklep.PobierzDostawy()).Message);
         }
     }
 }

@@ -53,9 +53,10 @@ namespace ShoperSklep.Tests
         public void DrugaDuzaPaczkaAktualizujeTowaryIDezaktywujeUsuniete()
         {
             DuzaPaczka(Towar(1, "KUB-01", "Dom"), Towar(2, "HER-01", "Dom"));
-            DuzaPaczka(Towar(1, "KUB-01", "Dom", cena: "12,5"));
+            DuzaPaczka(Towar(3, "SZK-01", "Dom", "Porcelana"), Towar(1, "KUB-01", "Dom", "Porcelana", cena: "12,5"));
 
-            Assert.Equal(2, ShoperLib.getProductsIds(Sesja).Count);
+            Assert.Equal(3, ShoperLib.getProductsIds(Sesja).Count);
+            Assert.Equal(2, ShoperLib.getProducersIdsOnlyID(Sesja).Count);
             Assert.Equal(12.5, TowarSklepu("KUB-01").stock.price);
             Assert.Equal(1, TowarSklepu("KUB-01").translations["pl_PL"].active);
             Assert.Equal(0, TowarSklepu("HER-01").translations["pl_PL"].active);
@@ -67,11 +68,13 @@ namespace ShoperSklep.Tests
         {
             File.WriteAllBytes(Katalog + "kubek.png", new byte[] { 1, 2, 3 });
             DuzaPaczka(Towar(1, "KUB-01", "Dom", inne: "<Zdjęcia><zdjecie>kubek.png</zdjecie></Zdjęcia>"),
-                Towar(2, "TAL-01", "Dom", inne: "<HttpZdjęcia><zdjecie nazwa=\"talerz.jpg\">http://zdjecia.example/talerz.jpg</zdjecie></HttpZdjęcia>"));
+                Towar(2, "TAL-01", "Dom", inne: "<HttpZdjęcia><zdjecie nazwa=\"talerz.jpg\">http://zdjecia.example/talerz.jpg</zdjecie></HttpZdjęcia>"),
+                Towar(3, "MIS-01", "Dom", inne: "<HttpZdjęcia><zdjecie nazwa=\"miska.jpg\">https://zdjecia.example/miska.jpg</zdjecie></HttpZdjęcia>"));
 
             foreach (Towar towar in Helpers.ListaTowarowXML())
                 Sklep.SynchronizujZdjecia(towar, TowarSklepu(towar.Symbol).product_id);
 
+            Assert.Equal("https://zdjecia.example/miska.jpg", ZdjeciaSklepu("MIS-01").Single()["url"]);
             var kubek = ZdjeciaSklepu("KUB-01").Single();
             Assert.Equal("kubek.png", kubek["name"]);
             Assert.Equal(3, kubek["size"]);
@@ -99,15 +102,19 @@ namespace ShoperSklep.Tests
             Sklep.PobierzZamowienia();
 
             var zamowienia = XDocument.Load(Katalog + "zamowienia.xml").Root.Elements("zamowienie").ToList();
-            Assert.Equal(new[] { "102", "103" }, zamowienia.Select(z => z.Element("numer").Value));
+            Assert.Equal(new[] { "102", "103", "104" }, zamowienia.Select(z => z.Element("numer").Value));
             var zamowienie = zamowienia.First();
+            Assert.Equal("88.81", zamowienie.Element("kwota_netto").Value);
+            Assert.Equal(new[] { "12.20", "36.60", "15", "45" }, new[] { "netto_jedn", "netto", "brutto_jedn", "brutto" }
+                .Select(a => zamowienie.Element("produkty").Element("produkt").Element(a).Value));
             Assert.Equal("Anna Nowak", zamowienie.Element("klient").Element("imie_nazwisko").Value);
             Assert.Equal("ul. Polna 5", zamowienie.Element("adres_dostawy").Element("ulica").Value.Trim());
             Assert.Equal(new[] { "TAL-01", "HER-01" }, zamowienie.Element("produkty").Elements("produkt").Select(p => p.Element("indeks").Value));
             Assert.Equal("Paczkomat", zamowienie.Element("wysylka").Element("nazwa").Value);
-            Assert.Equal("8.855", zamowienie.Element("wysylka").Element("netto").Value);
+            Assert.Equal("9.35", zamowienie.Element("wysylka").Element("netto").Value);
             Assert.Equal("cod", zamowienie.Element("platnosc_nazwa").Value);
-            Assert.Equal("Odbiór po 16:00", zamowienia.Last().Element("uwagi").Value);
+            Assert.Equal("Odbiór po 16:00", zamowienia[1].Element("uwagi").Value);
+            Assert.Equal("", zamowienia.Last().Element("wysylka").Element("nazwa").Value + zamowienia.Last().Element("platnosc_nazwa").Value);
         }
 
         [Fact]
@@ -128,6 +135,9 @@ namespace ShoperSklep.Tests
 
             Sklep.UsunZdjecia();
             Assert.Empty(ZdjeciaSklepu("KUB-01"));
+            string sesja = Sesja;
+            for (int i = 0; i < 200; i++)
+                ShoperLib.addProduct(sesja, new Towar { Symbol = "T-" + i, NazwaTowaru = "Towar" }, 0, 1, 0, 1, null);
             Sklep.UsunTowary();
             Assert.Empty(ShoperLib.getProductsIds(Sesja));
             Sklep.UsunProducentow();

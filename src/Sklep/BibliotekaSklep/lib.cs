@@ -83,7 +83,7 @@ namespace ShoperSklep
                     ostatniBlad = ex;
                 }
             }
-            if (licznikProb >= 10 && ostatniBlad != null)
+            if (licznikProb <= 0 && ostatniBlad != null)
                 throw new Exception("Wystąpił błąd z łącznością ze sklepem: " + ostatniBlad.Message, ostatniBlad.InnerException);
 
             return null;
@@ -454,7 +454,7 @@ namespace ShoperSklep
             object[] wywolanie = { session, "category.list.delete", new object[] { usuwaneKategorie, true } };
             object odpowiedz = sendApiRequest("call", wywolanie);
 
-            return true;
+            return odpowiedz is int && (int)odpowiedz == 1;
         }
 
         /// <summary>
@@ -467,7 +467,7 @@ namespace ShoperSklep
         {
             object[] wywolanie = { session, "category.list.delete", new object[] { kategorie, true } };
             object odpowiedz = sendApiRequest("call", wywolanie);
-            return true;
+            return odpowiedz is int && (int)odpowiedz == 1;
         }
 
         /// <summary>
@@ -526,7 +526,7 @@ namespace ShoperSklep
             polski.Add("seo_keywords", słowaKluczowe);
             tłumaczenia.Add("pl_PL", polski);
             parametr.Add("translations", tłumaczenia);
-            parametr.Add("order", 1);
+            parametr.Add("order", order);
             parametr.Add("parent_id", idRodzica);
             Dictionary<string, object> category = new Dictionary<string, object>(1);
             category.Add("params", parametr);
@@ -656,11 +656,14 @@ namespace ShoperSklep
                 if (wynik.ContainsKey("error")) //Błąd wywołania
                 {
                     Log.Error(string.Format("Wystąpił błąd: {0}, kod: {1}", wynik["error"], wynik["code"]));
+                    return null;
                 }
             }
 
 
-            Dictionary<string, object> dane = (Dictionary<string, object>)odpowiedz;
+            Dictionary<string, object> dane = odpowiedz as Dictionary<string, object>;
+            if (dane == null)
+                return null;
 
             ShoperTowar temp = new ShoperTowar(dane);
 
@@ -743,14 +746,14 @@ namespace ShoperSklep
             string nazwapliku = "";
 
             string ścine = nazwaPliku.Length > 0 ? ścieżkaDoPliku.Replace(nazwaPliku, "") : "";
-            if (ścieżkaDoPliku.StartsWith("http://"))
+            if (ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://"))
             {
                 nazwapliku = zakodujURL(nazwaPliku, ścine);
             }
             else
                 nazwapliku = new System.IO.FileInfo(ścieżkaDoPliku).Name;
             zdjecie.Add("file", nazwapliku);
-            if (ścieżkaDoPliku.StartsWith("http://"))
+            if (ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://"))
             {
                  zdjecie.Add("url", zakodujURL(nazwaPliku, ścine));
             }
@@ -1079,8 +1082,11 @@ namespace ShoperSklep
                     else if ((int)odpowiedz == -2)
                         getError(session, "Operacja się nie udała - zabrakło czasu na zrealizowanie operacji");
 
-                    return (int)odpowiedz;
+                    if ((int)odpowiedz != 1)
+                        return (int)odpowiedz;
                 }
+                else
+                    return -1;
             }
         }
 

@@ -22,7 +22,8 @@ namespace ShoperSklep
         {
             if (słownik.ContainsKey("pres_id")) pres_id = Convert.ToInt32(słownik["pres_id"]);
             if (słownik.ContainsKey("name")) name = słownik["name"].ToString();
-            if (słownik.ContainsKey("pres_id")) pres_id = Convert.ToInt32(słownik["pres_id"]);
+            if (słownik.ContainsKey("lang_id")) lang_id = Convert.ToInt32(słownik["lang_id"]);
+            if (słownik.ContainsKey("active")) active = Convert.ToInt32(słownik["active"]);
             if (słownik.ContainsKey("categories"))
             {
                 categories = new List<int>(1000);

@@ -53,7 +53,7 @@ namespace ShoperSklep
 
                 String dopadwpierw = "";
 
-                foreach (String ktrima in podzielonekategorie)
+                foreach (String ktrima in podzielonekategorie.Reverse())
                 {
                     if (dodaneKategorie.ContainsKey(dopasowanie))
                     {
@@ -63,7 +63,7 @@ namespace ShoperSklep
 
                     String filtr = ktrima.Trim();
 
-                    dopasowanie = dopasowanie.Replace(" / " + filtr, "");
+                    dopasowanie = dopasowanie.Remove(Math.Max(0, dopasowanie.Length - (" / " + filtr).Length));
                 }
             }
 
@@ -87,6 +87,7 @@ namespace ShoperSklep
                     {
                         aktualneIDkategorii = item.id;
                         nazwakategorii = item.name;
+                        pierwszy = item;
                     }
                 }
             }
