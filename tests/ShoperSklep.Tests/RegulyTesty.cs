@@ -158,11 +158,11 @@ namespace ShoperSklep.Tests
             Assert.Equal(dom, ShoperHelper.ZnajdźKategorie(drzewo, lista, "Dom/Ogród", out nazwa));
             Assert.Equal(lista["Dom / Kuchnia / Noże"], ShoperHelper.ZnajdźKategorie(drzewo, lista, "Dom/Kuchnia/Noże/Małe", out nazwa));
             Assert.Equal(lista["Dom / Kuchnia / Noże"], ShoperHelper.ZnajdźKategorie(DrzewoKategorii(), new Dictionary<string, int>(), "Dom/Kuchnia/Noże", out nazwa));
+            Assert.Equal(0, ShoperHelper.ZnajdźKategorie(drzewo, lista, "", out nazwa));
 
             ShoperHelper.DodajBrakujaceKategorieAtrybutów(lista, drzewo, towary, Sesja);
             var grupa = ShoperLib.getAttributes(Sesja).Single();
             Assert.Equal(new[] { 1, 1 }, new[] { grupa.lang_id, grupa.active });
-            Assert.Equal(0, ShoperHelper.ZnajdźKategorie(drzewo, lista, "", out nazwa));
         }
     }
 }
