@@ -4,7 +4,6 @@ using System.Linq;
 using SynchronizatorECommerce2Ksiegowy;
 using System.Web;
 using Newtonsoft.Json;
-using ShoperSklep;
 using System.Windows.Forms;
 using ShoperSklep.Orders;
 using System.IO;
@@ -194,7 +193,7 @@ namespace ShoperSklep
             _wersja = wersja;
         }
         /// <summary>
-        /// Adres synchronizacji proividera
+        /// Adres synchronizacji providera
         /// </summary>
         /// <returns></returns>
         public string AdresSynchronizacjiProvidera(string provider)
@@ -239,16 +238,13 @@ namespace ShoperSklep
                 decimal sumaNetto = 0;
                 foreach (ShoperSklep.Orders.Towar t in z.products)
                 {
-                    decimal netto = decimal.Round(t.price -
+                    decimal brutto = decimal.Round(t.price -
                         (t.price * (t.discount_perc / 100)), 2);
 
-                    decimal brutto = decimal.Round(netto /
+                    decimal netto = decimal.Round(brutto /
                         (1 + t.tax_value / 100), 2);
 
-
-
-                    string bruttoJedn = brutto.ToString();
-                    sumaNetto += brutto * t.quantity;
+                    sumaNetto += netto * t.quantity;
 
                     produkty += string.Format(@"
 <produkt>
@@ -261,12 +257,11 @@ namespace ShoperSklep
 						<netto>{5}</netto>
 						<brutto>{6}</brutto>
                         {7}
-					</produkt>", Cdata(t.code), Cdata(t.name), t.quantity, bruttoJedn, netto, brutto * t.quantity, netto * t.quantity, "");
+					</produkt>", Cdata(t.code), Cdata(t.name), t.quantity, netto, brutto, netto * t.quantity, brutto * t.quantity, "");
                 }
 
 
                 decimal wysylkaNetto = decimal.Round(z.shipping_cost / (1 + z.shipping_vat_value / 100m), 2);
-                string koszt_wysylki_netto = wysylkaNetto.ToString();
 
                 string platnosc = platnosci.FirstOrDefault(a => a.payment_id == z.payment_id)?.name;
 
@@ -348,7 +343,7 @@ namespace ShoperSklep
                             Cdata(z.email),
 
                             produkty,
-                            koszt_wysylki_netto,
+                            wysylkaNetto,
                             z.shipping_cost,
                             Cdata(wysylka),
                             Tekst(platnosc),
@@ -392,16 +387,14 @@ namespace ShoperSklep
                 List<Atrybuty> atrybuty = ShoperLib.getAttributes(KluczSesji);
 
                 List<SynchronizatorECommerce2Ksiegowy.Towar> towary = SynchronizatorECommerce2Ksiegowy.Helpers.ListaTowarowXML();
-                Dictionary<string, string> jednostkami = ShoperLib.getUnits(KluczSesji);
-                List<KeyValuePair<string, string>> us = jednostkami.Where(a => a.Key == Konfiguracja.DomyslnaJednostkaMiary).ToList();
+                Dictionary<string, string> jednostki = ShoperLib.getUnits(KluczSesji);
+                List<KeyValuePair<string, string>> us = jednostki.Where(a => a.Key == Konfiguracja.DomyslnaJednostkaMiary).ToList();
 
                 int unit_id = 2;
                 if (us != null && us.Count > 0)
                     unit_id = Convert.ToInt16(us.First().Value);
 
                 Dictionary<string, string> dostawy = ShoperLib.getDeliveryList(KluczSesji);
-
-                List<KeyValuePair<string, string>> dozater = dostawy.ToList();
 
                 int? delivery_time = null;
 
@@ -512,10 +505,10 @@ namespace ShoperSklep
                             }
 
                             int categoryId = 0;
-                            string factive;
+                            string nazwaKategorii;
                             try
                             {
-                                categoryId = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, towar.NazwaGrupy, out factive);
+                                categoryId = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, towar.NazwaGrupy, out nazwaKategorii);
                                 if (categoryId == 0)
                                 {
                                     Log.Error("Nie znaleziono kategorii dla towaru " + towar.Symbol);
@@ -541,13 +534,12 @@ namespace ShoperSklep
 
                                 foreach (string nazwa in towar.NazwaGrupy.Split(';'))
                                 {
-                                    var kategoriaNazwa = nazwa;
-                                    int i = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, kategoriaNazwa, out factive);
+                                    int i = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, nazwa, out nazwaKategorii);
                                     if (i > 0)
                                         kategorie.Add(i);
                                 }
                                 ShoperLib.attachCategories(KluczSesji, kategorie, result);
-                                Log.Tip(string.Format("Towar o symbolu {0} został dodany poprawnie, ma ID {1}", towar.Symbol, result.ToString()));
+                                Log.Tip(string.Format("Towar o symbolu {0} został dodany poprawnie, ma ID {1}", towar.Symbol, result));
 
 
                             }
@@ -589,9 +581,9 @@ namespace ShoperSklep
                                 }
 
 
-                                string factive = "";
+                                string nazwaKategorii = "";
 
-                                int categoryId = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, towar.NazwaGrupy, out factive);
+                                int categoryId = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, towar.NazwaGrupy, out nazwaKategorii);
                                 if (categoryId == 0)
                                 {
                                     Log.Tip("Nie znaleziono kategorii dla towaru " + towar.Symbol, true);
@@ -604,8 +596,7 @@ namespace ShoperSklep
                                 List<int> kategorie = new List<int>(1000);
                                 foreach (string nazwa in towar.NazwaGrupy.Split(';'))
                                 {
-                                    var kategoriaNazwa = nazwa;
-                                    int i = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, kategoriaNazwa, out factive);
+                                    int i = ShoperHelper.ZnajdźKategorie(drzewko, listanazwKategoriiNaSklepie, nazwa, out nazwaKategorii);
                                     if (i > 0)
                                         kategorie.Add(i);
                                 }
@@ -804,19 +795,19 @@ namespace ShoperSklep
 
                 List<SynchronizatorECommerce2Ksiegowy.Towar> towary = SynchronizatorECommerce2Ksiegowy.Helpers.ListaTowarowMałyXML();
 
-                var towary2 = ShoperLib.getProducts(KluczSesji);
+                var towarySklepowe = ShoperLib.getProducts(KluczSesji);
 
                 Log.StatusMax(towary.Count);
                 Log.Tip("Wysyłanie towarów na sklep");
 
-                ShoperLib.updateProducts(KluczSesji, towary2, towary);
+                ShoperLib.updateProducts(KluczSesji, towarySklepowe, towary);
             }
             else
                 Log.Error("Wystąpił błąd logowania");
         }
 
         /// <summary>
-        /// Obsługuje pobieranie towarów ze sklepu na programitywny
+        /// Obsługuje pobieranie towarów ze sklepu do programu księgowego
         /// true -> tak
         /// false -> nie
         /// </summary>
@@ -826,7 +817,7 @@ namespace ShoperSklep
             return true;
         }
         /// <summary>
-        /// Obsługuje wysłanie towarów na sklep programistyczny
+        /// Obsługuje wysłanie towarów na sklep
         /// true -> tak
         /// false -> nie
         /// </summary>
@@ -836,7 +827,7 @@ namespace ShoperSklep
             return true;
         }
         /// <summary>
-        /// Kazdy wykonuj import zdjęć dla sklepu
+        /// Wykonuje import zdjęć po stronie sklepu
         /// true -> tak
         /// false -> nie
         /// </summary>
@@ -864,7 +855,7 @@ namespace ShoperSklep
             return false;
         }
         /// <summary>
-        /// Zmienia statuszy zamówień
+        /// Zmienia statusy zamówień
         /// </summary>
         public void ZmienStatusyZamowien(List<SynchronizatorECommerce2Ksiegowy.ZamowienieGlobal> listaZamowien)
         {
@@ -948,8 +939,7 @@ namespace ShoperSklep
         /// <returns></returns>
         public List<string> PobierzPlatnosci()
         {
-            var ps = ShoperLib.getPaymentList(KluczSesji).Select(a => a.translations.First().Value.title);
-            return ps.ToList();
+            return ShoperLib.getPaymentList(KluczSesji).Select(a => a.translations.First().Value.title).ToList();
         }
         /// <summary>
         /// Obługuje pobieranie listy kategorii
