@@ -31,8 +31,8 @@ namespace ShoperSklep
         /// <param name="kategorie">string zawierajacy wszystkie kategorie produktu</param>
         public static Int32 ZnajdźKategorie(List<KategorieDrzewo> drzewoKategorii, Dictionary<String, Int32> dodaneKategorie, String kategorie, out String nazwaKategorii)
         {
-            String nazwakategorii = "";
-            Char trymer = '/';
+            String znalezionaNazwa = "";
+            Char separator = '/';
 
             if (String.IsNullOrEmpty(kategorie))
             {
@@ -40,20 +40,18 @@ namespace ShoperSklep
                 return 0;
             }
 
-            foreach (String kategoria in kategorie.Split((Char)';'))
+            foreach (String kategoria in kategorie.Split(';'))
             {
                 String sciezka = kategoria.Replace("\\", "/");
-                String[] podzielonekategorie = sciezka.Split((Char)'/').ToList().ToArray();
+                String[] podzielonekategorie = sciezka.Split('/');
                 String dopasowanie = "";
-                foreach (String ktrima in podzielonekategorie)
+                foreach (String poziom in podzielonekategorie)
                 {
-                    dopasowanie += String.IsNullOrEmpty(dopasowanie) ? ktrima.Trim() :
-                     " / " + ktrima.Trim();
+                    dopasowanie += String.IsNullOrEmpty(dopasowanie) ? poziom.Trim() :
+                     " / " + poziom.Trim();
                 }
 
-                String dopadwpierw = "";
-
-                foreach (String ktrima in podzielonekategorie.Reverse())
+                foreach (String poziom in podzielonekategorie.Reverse())
                 {
                     if (dodaneKategorie.ContainsKey(dopasowanie))
                     {
@@ -61,9 +59,7 @@ namespace ShoperSklep
                         return dodaneKategorie[dopasowanie];
                     }
 
-                    String filtr = ktrima.Trim();
-
-                    dopasowanie = dopasowanie.Remove(Math.Max(0, dopasowanie.Length - (" / " + filtr).Length));
+                    dopasowanie = dopasowanie.Remove(Math.Max(0, dopasowanie.Length - (" / " + poziom.Trim()).Length));
                 }
             }
 
@@ -72,21 +68,21 @@ namespace ShoperSklep
             try
             {
                 if (kategorie.Contains(@"\"))
-                    trymer = '\\';
+                    separator = '\\';
 
-                String[] podzielonekategorie = kategorie.Split((Char)';').Last().Split(trymer);
+                String[] podzielonekategorie = kategorie.Split(';').Last().Split(separator);
 
                 KategorieDrzewo pierwszy = drzewoKategorii.FirstOrDefault(a => a.name == podzielonekategorie.First().Trim());
 
                 aktualneIDkategorii = pierwszy.id;
-                nazwakategorii = pierwszy.name;
+                znalezionaNazwa = pierwszy.name;
                 foreach (String kategoria in podzielonekategorie)
                 {
                     KategorieDrzewo item = pierwszy.children.FirstOrDefault(a => aktualneIDkategorii != 0 && a.name == kategoria.Trim());
                     if (item != null)
                     {
                         aktualneIDkategorii = item.id;
-                        nazwakategorii = item.name;
+                        znalezionaNazwa = item.name;
                         pierwszy = item;
                     }
                 }
@@ -94,15 +90,15 @@ namespace ShoperSklep
             catch
             {
             }
-            nazwaKategorii = nazwakategorii;
+            nazwaKategorii = znalezionaNazwa;
             return aktualneIDkategorii;
         }
 
-        public static void DodajBrakujaceKategorieAtrybutów(Dictionary<String, Int32> dodaneKategorie, List<KategorieDrzewo> drzewoKategorii, List<Towar> kategorieTowaru, String kluczsesji)
+        public static void DodajBrakujaceKategorieAtrybutów(Dictionary<String, Int32> dodaneKategorie, List<KategorieDrzewo> drzewoKategorii, List<Towar> towary, String kluczsesji)
         {
             List<Atrybuty> listaAtrybutów = new List<Atrybuty>(1000);
 
-            foreach (Towar towar in kategorieTowaru)
+            foreach (Towar towar in towary)
             {
                 String nazwaKategorii;
                 Int32 idKategorii = ZnajdźKategorie(drzewoKategorii, dodaneKategorie, towar.NazwaGrupy, out nazwaKategorii);
@@ -167,14 +163,14 @@ namespace ShoperSklep
             return słownik;
         }
 
-        public static Dictionary<String, Int32> DodajBrakujaceKategorie(Dictionary<String, Int32> listaDodanychKategorii, List<KategorieDrzewo> drzewoKategorii, List<Towar> kategorieTowaru, String kluczsesji)
+        public static Dictionary<String, Int32> DodajBrakujaceKategorie(Dictionary<String, Int32> listaDodanychKategorii, List<KategorieDrzewo> drzewoKategorii, List<Towar> towary, String kluczsesji)
         {
 
             Log.Tip("Synchronizowanie kategorii");
 
             Int32 i = 0;
-            Log.StatusMax(kategorieTowaru.Count);
-            foreach (Towar towar in kategorieTowaru)
+            Log.StatusMax(towary.Count);
+            foreach (Towar towar in towary)
             {
                 if (towar.CenaBrutto == 0)
                 {
@@ -182,20 +178,20 @@ namespace ShoperSklep
                     continue;
                 }
                 List<String> listaKategorii = towar.NazwaGrupy.Split(';').ToList();
-                foreach (String linii in listaKategorii)
+                foreach (String wpis in listaKategorii)
                 {
-                    if (String.IsNullOrEmpty(linii))
+                    if (String.IsNullOrEmpty(wpis))
                         continue;
 
-                    String linia = linii.Replace("\\", "/");
+                    String linia = wpis.Replace("\\", "/");
 
                     String sklejone = "";
                     String preSklejone = "";
-                    var odtrymer = '/';
+                    var separator = '/';
 
                     if (linia.Contains(@"\"))
-                        odtrymer = '\\';
-                    String[] podzielonekategorie = linia.Split(odtrymer);
+                        separator = '\\';
+                    String[] podzielonekategorie = linia.Split(separator);
 
                     for (int it = 0; it < podzielonekategorie.Length; it++)
                     {
@@ -204,7 +200,7 @@ namespace ShoperSklep
                             continue;
 
                         sklejone += String.IsNullOrEmpty(sklejone) ?
-                            podzielonekategorie[it].Trim() : " " + odtrymer + " " + podzielonekategorie[it].Trim();
+                            podzielonekategorie[it].Trim() : " " + separator + " " + podzielonekategorie[it].Trim();
 
                         Int32 id = 0;
 
