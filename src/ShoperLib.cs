@@ -8,8 +8,6 @@ using System.Text;
 using System.Linq;
 using Newtonsoft.Json;
 using System.Web;
-using System.Web.Script;
-using System.Data;
 using SynchronizatorECommerce2Ksiegowy;
 
 namespace ShoperSklep
@@ -213,25 +211,23 @@ namespace ShoperSklep
             return wynikDodania;
         }
 
-        public static List<string> getDeilvery(string session)
+        public static List<string> getShippingNames(string session)
         {
-            Dictionary<string, object> czasDostawy = new Dictionary<string, object>(1);
-
             object[] wywolanie = { session, "shipping.list", new object[] { true, false, false, "" } };
-            object wynikDodania = sendApiRequest("call", wywolanie);
+            object odpowiedz = sendApiRequest("call", wywolanie);
 
-            if (wynikDodania is int && (int)wynikDodania == -1)
+            if (odpowiedz is int && (int)odpowiedz == -1)
             {
                 getError(session, "Nie udało się pobrać dostaw powodu błędu");
             }
-            else if (wynikDodania is object[])
+            else if (odpowiedz is object[])
             {
-                List<string> temp = new List<string>((wynikDodania as object[]).Length);
-                foreach (Dictionary<string, object> item in (object[])wynikDodania)
+                List<string> nazwy = new List<string>((odpowiedz as object[]).Length);
+                foreach (Dictionary<string, object> item in (object[])odpowiedz)
                 {
-                    temp.Add(item["name"].ToString());
+                    nazwy.Add(item["name"].ToString());
                 }
-                return temp;
+                return nazwy;
             }
 
             return new List<string>(0);
@@ -244,8 +240,6 @@ namespace ShoperSklep
         /// <returns></returns>
         public static int attachCategories(string session, List<int> listaKategorii, int idtowaru)
         {
-            Dictionary<string, object> kategoriaDodaj = new Dictionary<string, object>(1);
-
             object[] wywolanie = { session, "product.categories.attach", new object[] {idtowaru, listaKategorii } };
             object wynikDodania = sendApiRequest("call", wywolanie);
             if (wynikDodania is int && ((int)wynikDodania == -1 || (int)wynikDodania == 0))
@@ -263,7 +257,7 @@ namespace ShoperSklep
         /// </summary>
         /// <param name="session"></param>
         /// <returns></returns>
-        public static int addProduct(string session, Towar towarparam, int idProducenta, int StawkaVAT, int kategoria, int jednostka, int? czasDostawy)
+        public static int addProduct(string session, Towar towarparam, int idProducenta, int idStawkiVAT, int kategoria, int jednostka, int? czasDostawy)
         {
             Dictionary<string, object> produkt = new Dictionary<string, object>(100);
             Dictionary<string, object> tłumaczenia = new Dictionary<string, object>(100);
@@ -295,7 +289,7 @@ namespace ShoperSklep
             produkt.Add("stock", stock);
             produkt.Add("producer_id", idProducenta);
             produkt.Add("unit_id", jednostka);
-            produkt.Add("tax_id", StawkaVAT);
+            produkt.Add("tax_id", idStawkiVAT);
 
             produkt.Add("ean",towarparam.PodstawowyKodKreskowy.Length==13? towarparam.PodstawowyKodKreskowy:"");
             produkt.Add("category_id", kategoria);
@@ -332,7 +326,7 @@ namespace ShoperSklep
         /// </summary>
         /// <param name="session"></param>
         /// <returns></returns>
-        public static int saveProduct(string session, Towar towarparam, int IDtowaru, int idProducenta, int StawkaVAT, int kategoria, int jednostka, int? czasDostawy)
+        public static int saveProduct(string session, Towar towarparam, int IDtowaru, int idProducenta, int idStawkiVAT, int kategoria, int jednostka, int? czasDostawy)
         {
             Dictionary<string, object> produkt = new Dictionary<string, object>(100);
             Dictionary<string, object> tłumaczenia = new Dictionary<string, object>(100);
@@ -362,7 +356,7 @@ namespace ShoperSklep
             produkt.Add("stock", stock);
             produkt.Add("producer_id", idProducenta);
             produkt.Add("unit_id", jednostka);
-            produkt.Add("tax_id", StawkaVAT);
+            produkt.Add("tax_id", idStawkiVAT);
             produkt.Add("ean", towarparam.PodstawowyKodKreskowy.Length == 13 ? towarparam.PodstawowyKodKreskowy : "");
             produkt.Add("category_id", kategoria);
             produkt.Add("code", towarparam.Symbol);
@@ -591,8 +585,7 @@ namespace ShoperSklep
                 numery.Add(i);
                 if (licznik > 0 && licznik % 10 == 0 || licznik == productIds.Count - 1)
                 {
-                    List<ShoperTowar> temp = getProductsFromArray(session, numery);
-                    productsList.AddRange(temp);
+                    productsList.AddRange(getProductsFromArray(session, numery));
                     numery = new List<int>(1000);
                 }
                 licznik++;
@@ -626,10 +619,10 @@ namespace ShoperSklep
             {
                 foreach (object element in (object[])odpowiedz)
                 {
-                    Dictionary<string, object> ob = element as Dictionary<string, object>;
-                    if (ob.Count > 1)
-                        if (!string.IsNullOrEmpty(ob["code"].ToString()))
-                            productsList.Add(new ShoperTowar((Dictionary<string, object>)element));
+                    Dictionary<string, object> towar = element as Dictionary<string, object>;
+                    if (towar.Count > 1)
+                        if (!string.IsNullOrEmpty(towar["code"].ToString()))
+                            productsList.Add(new ShoperTowar(towar));
                 }
             }
 
@@ -665,9 +658,7 @@ namespace ShoperSklep
             if (dane == null)
                 return null;
 
-            ShoperTowar temp = new ShoperTowar(dane);
-
-            return temp;
+            return new ShoperTowar(dane);
         }
 
         /// <summary>
@@ -678,7 +669,7 @@ namespace ShoperSklep
         /// <returns></returns>
         public static Dictionary<string, int> getProductPhoto(string session, int idTowaru)
         {
-            Dictionary<string, int> tmp = new Dictionary<string, int>(100000);
+            Dictionary<string, int> zdjecia = new Dictionary<string, int>(100000);
 
             //Wykonanie wywołania JSON-RPC i pobranie wyniku
             object[] wywolanie = { session, "product.images", new object[] { idTowaru } };
@@ -693,23 +684,23 @@ namespace ShoperSklep
             {
                 foreach (object element in (object[])odpowiedz)
                 {
-                    Dictionary<string, object> j = element as Dictionary<string, object>;
-                    string nazwa = j["name"].ToString().Replace("_", " ").ToLower();
-                    if (!string.IsNullOrEmpty(nazwa) && !tmp.ContainsKey(nazwa))
+                    Dictionary<string, object> zdjecie = element as Dictionary<string, object>;
+                    string nazwa = zdjecie["name"].ToString().Replace("_", " ").ToLower();
+                    if (!string.IsNullOrEmpty(nazwa) && !zdjecia.ContainsKey(nazwa))
                     {
-                        tmp.Add(nazwa, Convert.ToInt32(j["gfx_id"].ToString()));
+                        zdjecia.Add(nazwa, Convert.ToInt32(zdjecie["gfx_id"].ToString()));
 
                     }
                     else if (string.IsNullOrEmpty(nazwa))
                     {
 
-                        tmp.Add(j["gfx_id"].ToString(), Convert.ToInt32(j["gfx_id"].ToString()));
+                        zdjecia.Add(zdjecie["gfx_id"].ToString(), Convert.ToInt32(zdjecie["gfx_id"].ToString()));
 
                     }
                 }
             }
 
-            return tmp;
+            return zdjecia;
         }
 
         /// <summary>
@@ -743,19 +734,19 @@ namespace ShoperSklep
         {
 
             Dictionary<string, object> zdjecie = new Dictionary<string, object>(5);
-            string nazwapliku = "";
+            string plik = "";
 
-            string ścine = nazwaPliku.Length > 0 ? ścieżkaDoPliku.Replace(nazwaPliku, "") : "";
+            string adresKatalogu = nazwaPliku.Length > 0 ? ścieżkaDoPliku.Replace(nazwaPliku, "") : "";
             if (ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://"))
             {
-                nazwapliku = zakodujURL(nazwaPliku, ścine);
+                plik = zakodujURL(nazwaPliku, adresKatalogu);
             }
             else
-                nazwapliku = new System.IO.FileInfo(ścieżkaDoPliku).Name;
-            zdjecie.Add("file", nazwapliku);
+                plik = new System.IO.FileInfo(ścieżkaDoPliku).Name;
+            zdjecie.Add("file", plik);
             if (ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://"))
             {
-                 zdjecie.Add("url", zakodujURL(nazwaPliku, ścine));
+                 zdjecie.Add("url", zakodujURL(nazwaPliku, adresKatalogu));
             }
             else
             {
@@ -767,7 +758,7 @@ namespace ShoperSklep
 
 
 
-            zdjecie.Add("name", nazwaPliku.Length>0?zakodujURL(nazwaPliku,""):nazwapliku);
+            zdjecie.Add("name", nazwaPliku.Length>0?zakodujURL(nazwaPliku,""):plik);
             object[] wywolanie = { session, "product.image.save", new object[] { idTowaru, zdjecie, true } };
             object odpowiedz = sendApiRequest("call", wywolanie);
             if (odpowiedz is int && (int)odpowiedz == -1)
@@ -783,15 +774,11 @@ namespace ShoperSklep
         /// <summary>
         /// Koduje zawartość pliku do Base64
         /// </summary>
-        /// <param name="toEncode"></param>
+        /// <param name="ścieżkaDoPliku"></param>
         /// <returns></returns>
-        public static string EncodeTo64(string toEncode)
+        public static string EncodeTo64(string ścieżkaDoPliku)
         {
-            byte[] toEncodeAsBytes
-                  = System.IO.File.ReadAllBytes(toEncode);
-            string returnValue
-                  = System.Convert.ToBase64String(toEncodeAsBytes);
-            return returnValue;
+            return System.Convert.ToBase64String(System.IO.File.ReadAllBytes(ścieżkaDoPliku));
         }
 
         /// <summary>
@@ -815,22 +802,19 @@ namespace ShoperSklep
         public static void deleteAllPhotos(string session)
         {
 
-            List<int> idTowaru = getProductsIds(session);
+            List<int> idTowarow = getProductsIds(session);
 
             Log.Tip("Usuwanie zdjęć ze sklepu...");
             Log.StatusReset();
 
-            Log.StatusMax(idTowaru.Count);
+            Log.StatusMax(idTowarow.Count);
             int licznik = 0;
-            foreach (int i in idTowaru)
+            foreach (int i in idTowarow)
             {
                 //zwraca wartość z pary klucz-wartość dla całego dokumentu czyli wszystkie zdjęcia
-                List<int> idZdjecia = getProductPhoto(session, i).Select(a => a.Value).ToList();
-                //zwraca pary klucz-wartość dla danego numeru id dokumentu
-                var t = getProductPhoto(session, i).ToList();
+                List<int> idZdjec = getProductPhoto(session, i).Select(a => a.Value).ToList();
 
-
-                foreach (int id in idZdjecia)
+                foreach (int id in idZdjec)
                 {
                     //usuwa zdjęcie
                     deletePhoto(session, i, id);
@@ -907,10 +891,10 @@ namespace ShoperSklep
                     {
                     Dictionary<string, object> kolekcja = new Dictionary<string, object>();
                     Dictionary<string, object> stany = new Dictionary<string, object>();
-                stany.Add("stock", (towarXML).StanDostepnyTowaru);
+                stany.Add("stock", towarXML.StanDostepnyTowaru);
 
                 if (Konfiguracja.SynchronizujTylkoStany == false)
-                    stany.Add("price", (towarXML).CenaBrutto);
+                    stany.Add("price", towarXML.CenaBrutto);
 
                 kolekcja.Add("stock", stany);
                     kolekcja.Add("code", towarXML.Symbol);
@@ -1021,12 +1005,12 @@ namespace ShoperSklep
         public static int deleteProducers(string session)
         {
 
-            List<int> dodaneProducenci = getProducersIdsOnlyID(session);
-            Log.Tip(string.Format("Pobrano {0} producentów", dodaneProducenci.Count));
+            List<int> idProducentow = getProducersIdsOnlyID(session);
+            Log.Tip(string.Format("Pobrano {0} producentów", idProducentow.Count));
             
 
             //Wykonanie wywołania JSON-RPC i pobranie wyniku
-            object[] wywolanie = { session, "producer.list.delete", new object[] { dodaneProducenci.ToArray(), true } };
+            object[] wywolanie = { session, "producer.list.delete", new object[] { idProducentow.ToArray(), true } };
             object odpowiedz = sendApiRequest("call", wywolanie);
 
             //sprawdzenie odpowiedzi
@@ -1044,9 +1028,9 @@ namespace ShoperSklep
             }
             else
             {
-                List<int> x = getProducersIdsOnlyID(session);
+                List<int> pozostali = getProducersIdsOnlyID(session);
                 //  kod zaimplementowany bo czasami pojawiają się producenci i są nie usuwani
-                if (x.Count > 0)
+                if (pozostali.Count > 0)
                     deleteProducers(session);
 
                 return -1;
@@ -1076,7 +1060,7 @@ namespace ShoperSklep
                     if ((int)odpowiedz == 0)
                         getError(session, "Nie udało się usunąć produktów z powodu błędu");
                     else if ((int)odpowiedz == 1)
-                        Log.Tip(string.Format("Usunięto produkty. Pobrano {0}.", productIds.Count.ToString()));
+                        Log.Tip(string.Format("Usunięto produkty. Pobrano {0}.", productIds.Count));
                     else if ((int)odpowiedz == 2)
                         getError(session, "Operacja się nie udała - obiekt jest zablokowany przez innego administratora");
                     else if ((int)odpowiedz == -2)
@@ -1135,7 +1119,7 @@ namespace ShoperSklep
         /// <returns>Lista Płatności ze sklepu</returns>
         public static List<ShoperSklep.Platnosci.Płatności> getPaymentList(string session)
         {
-            List<ShoperSklep.Platnosci.Płatności> listaPaymentSklep = new List<ShoperSklep.Platnosci.Płatności>();
+            List<ShoperSklep.Platnosci.Płatności> listaPlatnosciSklep = new List<ShoperSklep.Platnosci.Płatności>();
 
             //Wykonanie wywołania JSON-RPC i pobranie wyniku
             object[] wywolanie = { session, "payment.list", new object[] { true, true, true, "" } };
@@ -1154,7 +1138,7 @@ namespace ShoperSklep
                 {
                     try
                     {
-                        listaPaymentSklep.Add(new ShoperSklep.Platnosci.Płatności(element));
+                        listaPlatnosciSklep.Add(new ShoperSklep.Platnosci.Płatności(element));
                     }
                     catch
                     {
@@ -1162,7 +1146,7 @@ namespace ShoperSklep
                 }
             }
 
-            return listaPaymentSklep;
+            return listaPlatnosciSklep;
         }
 
         /// <summary>
@@ -1308,7 +1292,7 @@ namespace ShoperSklep
         /// <returns>Lista zamówień ze sklepu</returns>
         public static List<ShoperSklep.Orders.Zamówienia> getOrders(string session, int idOstatniegoZamowienia)
         {
-            List<ShoperSklep.Orders.Zamówienia> zamowienie = new List<ShoperSklep.Orders.Zamówienia>(100000);
+            List<ShoperSklep.Orders.Zamówienia> zamowienia = new List<ShoperSklep.Orders.Zamówienia>(100000);
 
             //Wykonanie wywołania JSON-RPC i pobranie wyniku
             object[] wywolanie = { session, "order.new.list", new object[] { true, true,idOstatniegoZamowienia  } };
@@ -1326,13 +1310,13 @@ namespace ShoperSklep
 
                 foreach (Dictionary<string, object> element in dane)
                 {
-                    zamowienie.Add(new ShoperSklep.Orders.Zamówienia(element));
+                    zamowienia.Add(new ShoperSklep.Orders.Zamówienia(element));
 
 
                 }
             }
 
-            return zamowienie;
+            return zamowienia;
         }
         #endregion
     }

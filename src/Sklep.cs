@@ -893,7 +893,7 @@ namespace ShoperSklep
         /// <returns></returns>
         public List<string> PobierzDostawy()
         {
-            return ShoperLib.getDeilvery(KluczSesji);
+            return ShoperLib.getShippingNames(KluczSesji);
         }
 
         /// <summary>
