@@ -43,8 +43,7 @@ namespace ShoperSklep
                 attributes = new List<AtrybutyInfo>(tablica_obiektów.Length);
                 foreach (Object obj in tablica_obiektów)
                 {
-                    Dictionary<String, Object> słownik2 = (Dictionary<String, Object>) obj;
-                    attributes.Add(new AtrybutyInfo(słownik2));
+                    attributes.Add(new AtrybutyInfo((Dictionary<String, Object>) obj));
                 }
             }
         }
@@ -72,10 +71,6 @@ namespace ShoperSklep
             if (słownik.ContainsKey("type")) type = Convert.ToInt32(słownik["type"]);
             if (słownik.ContainsKey("active")) active = Convert.ToInt32(słownik["active"]);
             if (słownik.ContainsKey("default")) default_ = słownik["default"].ToString();
-            if (słownik.ContainsKey("options"))
-            {
-                Object obj = słownik["options"];
-            }
         }
     }
 }

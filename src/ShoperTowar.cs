@@ -34,7 +34,7 @@ namespace ShoperSklep
         
 
         /// <summary>
-        /// Zamienia mapę endo towaru
+        /// Zamienia mapę ze sklepu na towar
         /// </summary>
         public ShoperTowar(Dictionary<String, Object> o)
         {
@@ -69,16 +69,15 @@ namespace ShoperSklep
         }
 
         /// <summary>
-        /// Zamienia towar na mapę endo wysłania do sklepu
+        /// Zamienia towar na mapę do wysłania do sklepu
         /// </summary>
         public Dictionary<String, Object> TowarDictionary(Towar towarparam)
         {
-            Dictionary<String, Object> o= new Dictionary<string, object>(100000) 
+            return new Dictionary<string, object>(100000)
             {
                 {"producer_id",towarparam.ProducentID},
                 {"tax_id",tax_id}
             };
-            return o;
         }
 
         

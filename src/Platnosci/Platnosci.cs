@@ -44,7 +44,6 @@ namespace ShoperSklep.Platnosci
             if (o.ContainsKey("payment_id")) payment_id = Convert.ToInt32(o["payment_id"]);
             if (o.ContainsKey("title")) title = o["title"].ToString();
             if (o.ContainsKey("description")) description = o["description"].ToString();
-            if (o.ContainsKey("title")) title = o["title"].ToString();
             if (o.ContainsKey("notify")) notify = o["notify"].ToString();
             if (o.ContainsKey("notify_mail")) notify_mail = o["notify_mail"].ToString();
             if (o.ContainsKey("active")) active = Convert.ToInt32(o["active"]);
