@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Web.Services;
 
 namespace ShoperSklep
 {
@@ -87,12 +86,12 @@ namespace ShoperSklep
             {
                 if (!string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.LoginFTP) && !string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.HasloFTP) && !string.IsNullOrEmpty(SynchronizatorECommerce2Ksiegowy.Konfiguracja.AdresSklepu)&&!string.IsNullOrEmpty(shop.KluczSesji))
                 {
-                    var dic=ShoperLib.getDeliveryList(shop.KluczSesji);
+                    var czasyDostawy=ShoperLib.getDeliveryList(shop.KluczSesji);
                     ShoperSklep_DomyslnyCzasDostawy.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia("brak","0"));
-                    foreach (var a in dic)
+                    foreach (var a in czasyDostawy)
                         ShoperSklep_DomyslnyCzasDostawy.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia(a.Key,a.Value));
-                    var units=ShoperLib.getUnits(shop.KluczSesji);
-                    foreach (var a in units)
+                    var jednostki=ShoperLib.getUnits(shop.KluczSesji);
+                    foreach (var a in jednostki)
                         ShoperSklep_DomyslnaJednostkaMiary.AddItem(new SynchronizatorECommerce2Ksiegowy.WpisUstawienia(a.Key,a.Value));
                 }
             }
@@ -171,7 +170,7 @@ namespace ShoperSklep
                 try
                 {
                     if (ctrl is Solex.CustomTextBox)
-                        ((ctrl as Solex.CustomTextBox)).Valitate();
+                        ((Solex.CustomTextBox)ctrl).Valitate();
                     else
                         if (ctrl.HasChildren)
                         {
