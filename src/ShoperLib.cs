@@ -597,7 +597,7 @@ namespace ShoperSklep
 
 
         /// <summary>
-        /// Pobenia dane produktów z danymi ID
+        /// Pobiera dane produktów o danych ID
         /// </summary>
         /// <param name="session"></param>
         /// <param name="numeryID"></param>
@@ -959,7 +959,7 @@ namespace ShoperSklep
             return producenci;
         }
         /// <summary>
-        /// Zwraca id produceno tylko bez nazwy
+        /// Zwraca same identyfikatory producentów, bez nazw
         /// </summary>
         /// <param name="session"></param>
         /// <returns></returns>

@@ -77,7 +77,7 @@ namespace ShoperSklep
         }
 
         /// <summary>
-        /// Przejściówka na Valuesy dla ItemsToProcess
+        /// Zamienia dane magazynowe na tablicę wartości pól
         /// </summary>
         /// <param name="s"></param>
         public static implicit operator object[](Stock s) => new object[] { s.price, s.stock, s.stock_relative, s.warn_level, s.sold, s.sold_relative, s.weight, s.availability_id, s.delivery_id, s.gfx_id };
