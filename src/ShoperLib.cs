@@ -81,10 +81,7 @@ namespace ShoperSklep
                     ostatniBlad = ex;
                 }
             }
-            if (licznikProb <= 0 && ostatniBlad != null)
-                throw new Exception("Wystąpił błąd z łącznością ze sklepem: " + ostatniBlad.Message, ostatniBlad.InnerException);
-
-            return null;
+            throw new Exception("Wystąpił błąd z łącznością ze sklepem: " + ostatniBlad.Message, ostatniBlad.InnerException);
         }
 
         /// <summary>
