@@ -440,12 +440,7 @@ namespace ShoperSklep
         /// <returns></returns>
         public static bool deleteAllCategories(string session)
         {
-
-            List<int> usuwaneKategorie = getCategories(session).Select(a => a.category_id).ToList();
-            object[] wywolanie = { session, "category.list.delete", new object[] { usuwaneKategorie, true } };
-            object odpowiedz = sendApiRequest("call", wywolanie);
-
-            return odpowiedz is int && (int)odpowiedz == 1;
+            return deleteCategory(session, getCategories(session).Select(a => a.category_id).ToList());
         }
 
         /// <summary>
