@@ -727,16 +727,17 @@ namespace ShoperSklep
 
             Dictionary<string, object> zdjecie = new Dictionary<string, object>(5);
             string plik = "";
+            bool adresWWW = ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://");
 
             string adresKatalogu = nazwaPliku.Length > 0 ? ścieżkaDoPliku.Replace(nazwaPliku, "") : "";
-            if (ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://"))
+            if (adresWWW)
             {
                 plik = zakodujURL(nazwaPliku, adresKatalogu);
             }
             else
                 plik = new System.IO.FileInfo(ścieżkaDoPliku).Name;
             zdjecie.Add("file", plik);
-            if (ścieżkaDoPliku.StartsWith("http://") || ścieżkaDoPliku.StartsWith("https://"))
+            if (adresWWW)
             {
                  zdjecie.Add("url", zakodujURL(nazwaPliku, adresKatalogu));
             }
