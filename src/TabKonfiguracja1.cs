@@ -142,9 +142,7 @@ namespace ShoperSklep
                     {
                         
                         testowanie.Log = "Łączenie ze sklepem...";
-                        var kluczSesji = ShoperLib.login(ShoperSklep_FTPLogin.TextBox, ShoperSklep_FTPHaslo.TextBox);
-                        if(string.IsNullOrEmpty(kluczSesji))
-                            throw new Exception("Nie udało się połączyć ze sklepem");
+                        Zaloguj();
                         testowanie.Log = "Logowanie do sklepu...OK";
                     }
                     catch (Exception ex)
@@ -224,14 +222,22 @@ namespace ShoperSklep
             provider = nazwa;
         }
 
+        /// <summary>
+        /// Loguje do sklepu loginem i hasłem z zakładki; zgłasza wyjątek, gdy sklep nie da klucza sesji
+        /// </summary>
+        private string Zaloguj()
+        {
+            var kluczSesji = ShoperLib.login(ShoperSklep_FTPLogin.TextBox, ShoperSklep_FTPHaslo.TextBox);
+            if(string.IsNullOrEmpty(kluczSesji))
+                throw new Exception("Nie udało się połączyć ze sklepem");
+            return kluczSesji;
+        }
+
         private void button1_Click(object sender, EventArgs e)
         {
             try
             {
-                var sesja = ShoperLib.login(this.ShoperSklep_FTPLogin.TextBox, this.ShoperSklep_FTPHaslo.TextBox);
-                if (string.IsNullOrEmpty(sesja))
-                    throw new Exception("Nie udało się połączyć ze sklepem");
-                ShoperLib.deleteAllPhotos(sesja);
+                ShoperLib.deleteAllPhotos(Zaloguj());
             }
             catch (Exception ex)
             {
