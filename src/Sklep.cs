@@ -465,18 +465,7 @@ namespace ShoperSklep
                             int producerid = -1;
                             try
                             {
-
-                                var producerName = towar.ProducentNazwa.ToLower();
-
-                                if (!producenci.ContainsKey(producerName) && !tymczasowaListaProducentow.ContainsKey(producerName))
-                                {
-                                    producerid = ShoperLib.addProducer(KluczSesji, towar.ProducentNazwa);
-                                    tymczasowaListaProducentow.Add(producerName, producerid);
-                                }
-                                else
-                                    if (tymczasowaListaProducentow.ContainsKey(producerName))
-                                    producerid = tymczasowaListaProducentow[producerName];
-                                else producerid = producenci[producerName];
+                                producerid = IdProducenta(towar.ProducentNazwa, producenci, tymczasowaListaProducentow);
 
                                 if (producerid == -1)
                                 {
@@ -551,18 +540,7 @@ namespace ShoperSklep
                             try
                             {
                                 Log.Tip(string.Format("Towar o symbolu {0} jest na sklepie, zostanie zaktualizowany.", towar.Symbol));
-                                var producerName = towar.ProducentNazwa.ToLower();
-
-                                int producerid;
-
-                                if (tymczasowaListaProducentow.ContainsKey(producerName))
-                                    producerid = tymczasowaListaProducentow[producerName];
-                                else if (!producenci.ContainsKey(producerName))
-                                {
-                                    producerid = ShoperLib.addProducer(KluczSesji, towar.ProducentNazwa);
-                                    tymczasowaListaProducentow.Add(producerName, producerid);
-                                }
-                                else producerid = producenci[producerName];
+                                int producerid = IdProducenta(towar.ProducentNazwa, producenci, tymczasowaListaProducentow);
 
                                 if (producerid == 0)
                                 {
@@ -694,6 +672,24 @@ namespace ShoperSklep
             }
             else
                 Log.Error("Wystąpił błąd logowania");
+        }
+
+        /// <summary>
+        /// Zwraca ID producenta: najpierw dodanego w tym imporcie, potem istniejącego na sklepie;
+        /// brakującego dodaje do sklepu i zapamiętuje w tymczasowaListaProducentow
+        /// </summary>
+        private int IdProducenta(string nazwaProducenta, Dictionary<string, int> producenci, Dictionary<string, int> tymczasowaListaProducentow)
+        {
+            var producerName = nazwaProducenta.ToLower();
+
+            if (tymczasowaListaProducentow.ContainsKey(producerName))
+                return tymczasowaListaProducentow[producerName];
+            if (producenci.ContainsKey(producerName))
+                return producenci[producerName];
+
+            int producerid = ShoperLib.addProducer(KluczSesji, nazwaProducenta);
+            tymczasowaListaProducentow.Add(producerName, producerid);
+            return producerid;
         }
 
         /// <summary>
